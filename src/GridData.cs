@@ -1,0 +1,5 @@
+[System.Serializable]
+public class GridData
+{
+    public GridPieceData[] gridPiecesData;
+}

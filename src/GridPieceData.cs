@@ -1,0 +1,6 @@
+[System.Serializable]
+public class GridPieceData
+{
+    public TetrimoPieceData placedTetrimoPiece;
+    public bool isFilled;
+}

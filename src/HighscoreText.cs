@@ -1,0 +1,74 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+
+public class HighscoreText : MonoBehaviour
+{
+    private Text text;
+    private string originalText;
+    public float scoreToShow = 0;
+    public float incrementDelay;
+	
+	void Awake ()
+    {
+        text = GetComponent<Text>();
+        originalText = text.text;
+	}
+	
+	void Start ()
+    {
+        StartCoroutine(UpdateText());    
+	}
+
+    void Update()
+    {
+        text.text = originalText + scoreToShow;
+    }
+
+    IEnumerator UpdateText()
+    {
+        while (true)
+        {
+            var condition = false;
+            if (ScoreHandler.instance.highScore > scoreToShow)
+            {
+                condition = scoreToShow < ScoreHandler.instance.highScore;
+            }
+
+            if (ScoreHandler.instance.highScore < scoreToShow)
+            {
+                condition = scoreToShow > ScoreHandler.instance.highScore;
+            }
+
+            if (incrementDelay > 0)
+            {
+                while (condition)
+                {
+                    if (condition = scoreToShow < ScoreHandler.instance.highScore)
+                    {
+                        scoreToShow += 1;
+                    }
+
+                    if (condition = scoreToShow > ScoreHandler.instance.highScore)
+                    {
+                        scoreToShow -= 1;
+                    }
+                    yield return new WaitForSeconds(incrementDelay);
+                }
+            }
+            else
+            {
+                scoreToShow = ScoreHandler.instance.highScore;
+            }
+
+            yield return new WaitForEndOfFrame();
+        }
+    }
+    void OnEnable()
+    {
+        if (ScoreHandler.instance != null)
+        {
+            scoreToShow = ScoreHandler.instance.highScore;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LeadaerboardButton : MonoBehaviour
+{
+	public void OnClick()
+    {
+	}
+}
