@@ -27,7 +27,7 @@ public class BramerexGameManager : MonoBehaviour, SkillzMatchDelegate
 	public readonly Dictionary<string, int> parameters = new Dictionary<string, int> ();
 
     public bool IsPlaying => gameState == GameState.game;
-    public bool IsAnyTetrimoMoving => TetrimoSpawner.instance.spawnedTetrimos.Any((tetrimo => tetrimo.isMoving));
+    public bool IsAnyTetrimoMoving => TetrimoSpawner.instance.spawnedTetrimos.Any((tetrimo => tetrimo != null && tetrimo.isMoving));
     public bool IsAnyTetrimoOnGrid => TetrimoSpawner.instance.spawnedTetrimos.Any((tetrimo => tetrimo != null && tetrimo.isOnGrid));
     public bool canPointerDown { get; set; }
     public bool WasLastTurnClearLine { get; set; }
@@ -38,6 +38,13 @@ public class BramerexGameManager : MonoBehaviour, SkillzMatchDelegate
     {
         Application.targetFrameRate = 60;
         instance = this;
+        parameters["place_bonus"] = 10;
+        parameters["points_per_block"] = 20;
+        parameters["clear_line_bonus"] = 100;
+        parameters["combo_bonus"] = 200;
+        parameters["streak_bonus"] = 150;
+        parameters["match_timer"] = 90;
+        parameters["remove_amount"] = 3;
     }
 
     void Start()
@@ -91,6 +98,7 @@ public class BramerexGameManager : MonoBehaviour, SkillzMatchDelegate
         ResetGame(true);
 
         gameState = GameState.game;
+        canPointerDown = true;
 
         if (GameStarted != null) GameStarted();
 

@@ -42,7 +42,7 @@ public class Grid : MonoBehaviour
     {
         // Shadows are cleared every frame while no spawned tetrimo is over the grid. All returns
         // true for an empty list, so an empty spawner also clears them.
-        if (TetrimoSpawner.instance.spawnedTetrimos.All(tetrimo => tetrimo.isOnGrid == false))
+        if (TetrimoSpawner.instance.spawnedTetrimos.All(tetrimo => tetrimo == null || tetrimo.isOnGrid == false))
         {
             TurnOffShadowForEachGridPiece();
         }

@@ -172,7 +172,8 @@ public class TetrimoSpawner : MonoBehaviour {
 		}
 				
 		for (int i = 0; i < tetrimos.Length; i++) {
-			tetrimos[i] = Resources.Load<Tetrimo>("Tetrimos/" + config[i]);
+			tetrimos[i] = Instantiate(Resources.Load<Tetrimo>("Tetrimos/" + config[i]));
+			tetrimos[i].Initialize();
 		}
 
 		SpawnNewTetrimos(tetrimos, false);

@@ -1,0 +1,9 @@
+/// <summary>
+/// Release stage of a build, as BuildInfo holds it.
+/// </summary>
+public enum Stage
+{
+    DEV,
+    STABLE,
+    PRODUCTION
+}
