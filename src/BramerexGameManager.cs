@@ -99,6 +99,7 @@ public class BramerexGameManager : MonoBehaviour, SkillzMatchDelegate
 
         gameState = GameState.game;
         canPointerDown = true;
+        WasLastTurnClearLine = false;
 
         if (GameStarted != null) GameStarted();
 

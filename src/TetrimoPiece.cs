@@ -8,6 +8,7 @@ public class TetrimoPiece : MonoBehaviour
     [SerializeField]
     private Sprite _grayedOutSprite;
 
+    [SerializeField]
     private Sprite _normalSprite;
 
     public Tetrimo tetrimo;
@@ -33,6 +34,7 @@ public class TetrimoPiece : MonoBehaviour
     private GridPiece _lastNearestGridPiece;
     public SpriteRenderer pieceSprite;
     public TextMeshPro _text;
+    [SerializeField]
     private int _faceValue;
 
     public Sprite GrayedOutSprite
