@@ -27,12 +27,6 @@ namespace UnityEngine
             set => m_LocalScale = value;
         }
 
-        public Vector3 localEulerAngles
-        {
-            get => m_LocalEulerAngles;
-            set => m_LocalEulerAngles = value;
-        }
-
         /// <summary>Rotation does not compose with the parent's, so this is the local rotation.</summary>
         public Vector3 eulerAngles
         {
