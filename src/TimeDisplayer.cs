@@ -17,6 +17,7 @@ public class TimeDisplayer : MonoBehaviour {
 
 		_animator = GetComponent<Animator>();
 
+		MatchTimer.Instance.Started += OnTimerStarted;
 		MatchTimer.Instance.TimeLeftChanged += OnTimeLeftChanged;
 		MatchTimer.Instance.Stopped += OnTimerStopped;
 
@@ -25,6 +26,7 @@ public class TimeDisplayer : MonoBehaviour {
 
 	void OnDestroy() {
 		if (MatchTimer.Instance != null) {
+			MatchTimer.Instance.Started -= OnTimerStarted;
 			MatchTimer.Instance.TimeLeftChanged -= OnTimeLeftChanged;
 			MatchTimer.Instance.Stopped -= OnTimerStopped;
 		}
@@ -46,8 +48,8 @@ public class TimeDisplayer : MonoBehaviour {
 			_animator.SetBool("IsRunningOut", timeLeftToShow.TotalSeconds <= _startBlinkingSeconds);
 		}
 
-		// Truncates rather than rounds, so beep slots are whole seconds; the list makes each
-		// second beep once despite many ticks.
+		// Truncates rather than rounds, so beep slots are whole seconds; the list, emptied when the
+		// timer starts, makes each second beep once a match despite many ticks.
 		int timeLeftInSeconds = (int)timeLeft.TotalSeconds;
 		if (_countedSeconds.Exists(x => x == timeLeftInSeconds)) {
 			return;
@@ -62,6 +64,10 @@ public class TimeDisplayer : MonoBehaviour {
 			SoundsManager.instance.PlayCountdown1();
 			_countedSeconds.Add(timeLeftInSeconds);
 		}
+	}
+
+	void OnTimerStarted() {
+		_countedSeconds.Clear();
 	}
 
 	void OnTimerStopped() {

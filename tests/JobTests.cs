@@ -180,7 +180,15 @@ namespace Tests
             Assert.Equal("00:00", Text("TimeText"));
             Assert.Equal(BramerexGameManager.GameState.gameover, Manager.gameState);
             Assert.True(Find("OutOfTime").activeSelf);
-            Assert.Contains("Sound: countdown1", Log.ToString());
+            Assert.Equal(13, Regex.Matches(Log.ToString(), "Sound: countdown1").Count);
+
+            // The next match of the launch beeps as the first did.
+            Tap("SubmitButton");
+            Run(2);
+            Tap("PlayButton");
+            Run(94, 0.25f);
+            Assert.Equal(BramerexGameManager.GameState.gameover, Manager.gameState);
+            Assert.Equal(26, Regex.Matches(Log.ToString(), "Sound: countdown1").Count);
         }
 
         [Fact]
