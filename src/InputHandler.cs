@@ -38,7 +38,9 @@ public class InputHandler : ZenleRix.Singleton<InputHandler>
             OnMouseButtonDown();
         }
 
-        if (Input.GetMouseButtonUp(0) && !BramerexGameManager.instance.IsAnyTetrimoMoving)
+        // A placed tetrimo is destroyed, so a second release while its lines clear or a new set
+        // spawns finds none and does not run the placement again.
+        if (Input.GetMouseButtonUp(0) && !BramerexGameManager.instance.IsAnyTetrimoMoving && tetrimoToMove != null)
         {
             StartCoroutine(OnMouseButtonUp());
         }

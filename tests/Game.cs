@@ -55,12 +55,12 @@ namespace Tests
 
         /// <summary>Presses the piece, drags it until its first block is over the cell and lets
         /// go.</summary>
-        public static void Drag(Tetrimo piece, GridPiece cell, Action held = null) =>
-            Drag(piece, () => cell.transform.position, () => piece.tetrimoPieces[0].transform.position, held);
+        public static void Drag(Tetrimo piece, GridPiece cell, Action held = null, float settle = 1.5f) =>
+            Drag(piece, () => cell.transform.position, () => piece.tetrimoPieces[0].transform.position, held, settle);
 
         /// <summary>Presses the piece, drags it until the point that `at` gives is over the target
-        /// (read once the press has begun), calls `held` and lets go.</summary>
-        public static void Drag(Tetrimo piece, Func<Vector3> target, Func<Vector3> at, Action held = null)
+        /// (read once the press has begun), calls `held`, lets go and runs `settle` seconds.</summary>
+        public static void Drag(Tetrimo piece, Func<Vector3> target, Func<Vector3> at, Action held = null, float settle = 1.5f)
         {
             Engine.PointerDown(Screen(piece.transform.position));
             Run(0.3f);
@@ -71,7 +71,15 @@ namespace Tests
             Run(0.2f);
             held?.Invoke();
             Engine.PointerUp();
-            Run(1.5f);
+            Run(settle);
+        }
+
+        /// <summary>A touch somewhere that lets go the next frame.</summary>
+        public static void Touch(Vector3 world)
+        {
+            Engine.PointerDown(Screen(world));
+            Run(1 / 60f);
+            Engine.PointerUp();
         }
 
         /// <summary>Drags the piece onto the trash.</summary>

@@ -108,7 +108,9 @@ namespace Tests
             Deal(4, "Single", "Single", "Single");
             Assert.Equal("6", Text("Row 0 Total"));
 
-            Drag(Piece(0), Cell(0, 4));
+            // A second touch while the line clears does not place the piece again.
+            Drag(Piece(0), Cell(0, 4), settle: 0.3f);
+            Touch(Cell(2, 2).transform.position);
             Run(2);
 
             Assert.All(Grid.instance.rows[0].gridPieces, cell => Assert.False(cell.IsFilled()));
