@@ -432,10 +432,12 @@ public class Tetrimo : MonoBehaviour
 
             while (t <= 1f)
             {
-                // Stops if the object was destroyed or picked up again mid-return. In that case
-                // isMoving and the routine field are not reset here.
+                // Stops if the object was destroyed or picked up again mid-return. isMoving and the
+                // routine field are reset, so later returns and placements still run.
                 if (this == null || this.isBeingDragged)
                 {
+                    isMoving = false;
+                    this.OnReturnToSpawnPointRoutine = null;
                     yield break;
                 }
                 this.transform.localScale = Vector3.Lerp(startScale, targetScale, t);
@@ -467,7 +469,11 @@ public class Tetrimo : MonoBehaviour
             this.isBeingDragged = true;
             this.OnDragRoutine = DOOnDragRoutine();
             if (this.OnReturnToSpawnPointRoutine != null)
+            {
                 StopCoroutine(this.OnReturnToSpawnPointRoutine);
+                this.OnReturnToSpawnPointRoutine = null;
+                isMoving = false;
+            }
 
             StartCoroutine(this.OnDragRoutine);
         }

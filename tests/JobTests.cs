@@ -98,6 +98,19 @@ namespace Tests
             Drag(other, () => new Vector3(-3.9f, -3.2f, 0), () => other.transform.position);
             Assert.Equal(other.assignedSpawnPoint.transform.position, other.transform.position);
             Assert.Equal(values.Length, Grid.instance.gridPieces.Count(cell => cell.IsFilled()));
+
+            // A piece held from the moment a new game deals it, before it has slid in, still
+            // returns when let go, and the pieces take input again.
+            Tap("SettingsButton");
+            Run(0.5f);
+            Tap("RestartButton");
+            piece = Piece(0);
+            Engine.PointerDown(Screen(piece.transform.position));
+            Run(1);
+            Engine.PointerUp();
+            Run(1);
+            Assert.Equal(piece.assignedSpawnPoint.transform.position, piece.transform.position);
+            Assert.False(Manager.IsAnyTetrimoMoving);
         }
 
         [Fact]
