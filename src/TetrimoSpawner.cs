@@ -165,10 +165,11 @@ public class TetrimoSpawner : MonoBehaviour {
 		
 		Tetrimo[] tetrimos = new Tetrimo[config.Length];
 		
-		// Every slot is dereferenced, so this needs all slots filled; a null slot throws here.
+		// A slot whose piece was placed is null and has nothing to destroy.
 		foreach(Tetrimo tm in spawnedTetrimos) {
 			StopAllCoroutines();
-			DestroyImmediate(tm.gameObject);
+			if (tm != null)
+				DestroyImmediate(tm.gameObject);
 		}
 				
 		for (int i = 0; i < tetrimos.Length; i++) {

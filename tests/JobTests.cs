@@ -333,6 +333,10 @@ namespace Tests
             Assert.Equal(Piece(1).assignedSpawnPoint.transform.position, Piece(1).transform.position);
             Drag(Piece(1), Cell(2, 2));
             Assert.Equal(6, Grid.instance.gridPieces.Count(cell => cell.IsFilled()));
+
+            // Placed pieces leave empty slots; dealing by name fills every slot again.
+            TetrimoSpawner.instance.SetSpawnedTetrimosByConfiguration(new[] { "Single", "DuoH", "Single" });
+            Assert.Equal(new[] { 1, 2, 1 }, TetrimoSpawner.instance.spawnedTetrimos.Select(piece => piece.tetrimoPieces.Length));
         }
 
         [Fact]
