@@ -102,9 +102,25 @@ namespace Tests
             Assert.Equal(when, parsed.DateTime);
             Assert.Equal(when, saved.DateTime);
 
-            // Another format goes through the culture's parse.
+            // Another format goes through the culture's parse, as a local time.
             Assert.True(UnityDateTime.TryParse("2024-05-06T07:08:09", out parsed));
-            Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), parsed.DateTime);
+            Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9).ToUniversalTime(), parsed.DateTime);
+
+            // A local time is kept as the same moment in UTC.
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var local = new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Local);
+                saved = local;
+                Assert.Equal(local.ToUniversalTime(), saved.DateTime);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
 
             // Unparseable text and an unset value read as now; Parse logs and gives now.
             Assert.False(UnityDateTime.TryParse("not a date", out parsed));

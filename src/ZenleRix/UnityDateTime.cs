@@ -16,7 +16,7 @@ namespace ZenleRix
 
         public UnityDateTime(DateTime dateTime)
         {
-            days = dateTime.ToString("u", CultureInfo.InvariantCulture);
+            days = dateTime.ToUniversalTime().ToString("u", CultureInfo.InvariantCulture);
         }
 
         public DateTime DateTime
@@ -43,7 +43,7 @@ namespace ZenleRix
                 return DateTime.Now;
             }
 
-            set { days = value.ToString("u", CultureInfo.InvariantCulture); }
+            set { days = value.ToUniversalTime().ToString("u", CultureInfo.InvariantCulture); }
         }
 
         public static implicit operator DateTime(UnityDateTime unityDateTime)
