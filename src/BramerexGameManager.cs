@@ -95,7 +95,7 @@ public class BramerexGameManager : MonoBehaviour, SkillzMatchDelegate
     }
     public void StartGame(bool resetScore = true, bool resetOneMoreChance = true) 
     {
-        ResetGame(true);
+        ResetGame(resetScore);
 
         gameState = GameState.game;
         canPointerDown = true;

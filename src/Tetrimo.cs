@@ -387,12 +387,13 @@ public class Tetrimo : MonoBehaviour
             bool x = this.CanBeReleasedOverGrid();
             if (x)
             {
-                // The test placement lit shadows, so they are cleared before returning.
-                Grid.instance.TurnOffShadowForEachGridPiece();
                 canFit = true;
                 break;
             }
         }
+
+        // The test placements lit shadows, so they are cleared before returning, fit or not.
+        Grid.instance.TurnOffShadowForEachGridPiece();
 
         this.transform.position = originalPos;
         this.transform.localScale = originalScale;

@@ -5,6 +5,7 @@ public class TutorialMessage : MonoBehaviour {
 	[SerializeField] private Transform _content = default;
 
 	public bool hasBeenClicked;
+	private System.Action _onMessageClick;
 
 	public void Show(float delay = 0, System.Action OnMessageClick = null) {
 		StartCoroutine(ShowCoroutine(delay, OnMessageClick));
@@ -16,6 +17,7 @@ public class TutorialMessage : MonoBehaviour {
 		_content.gameObject.SetActive(true);
 		// The click flag resets after the delay, so a click during the delay is dropped.
 		hasBeenClicked = false;
+		_onMessageClick = OnMessageClick;
 	}
 
 	public void Hide() {
@@ -25,6 +27,7 @@ public class TutorialMessage : MonoBehaviour {
 
 	public void OnClick() {
 		hasBeenClicked = true;
+		_onMessageClick?.Invoke();
 	}
 
 	public Coroutine WaitForMessageClick() {
