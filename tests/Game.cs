@@ -74,14 +74,6 @@ namespace Tests
             Run(settle);
         }
 
-        /// <summary>A touch somewhere that lets go the next frame.</summary>
-        public static void Touch(Vector3 world)
-        {
-            Engine.PointerDown(Screen(world));
-            Run(1 / 60f);
-            Engine.PointerUp();
-        }
-
         /// <summary>Drags the piece onto the trash.</summary>
         public static void Trash(Tetrimo piece) =>
             Drag(piece, () => TrashManager.instance.TrashPosition, () => piece.transform.position);

@@ -123,7 +123,9 @@ namespace Tests
 
             // A second touch while the line clears does not place the piece again.
             Drag(Piece(0), Cell(0, 4), settle: 0.3f);
-            Touch(Cell(2, 2).transform.position);
+            Engine.PointerDown(Screen(Cell(2, 2).transform.position));
+            Run(1 / 60f);
+            Engine.PointerUp();
             Run(2);
 
             Assert.All(Grid.instance.rows[0].gridPieces, cell => Assert.False(cell.IsFilled()));
