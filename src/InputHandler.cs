@@ -62,8 +62,8 @@ public class InputHandler : ZenleRix.Singleton<InputHandler>
     private void OnGameOver()
     {
         // Game over in the middle of a drag runs the normal release, so the tetrimo is dropped or
-        // returned.
-        if (tetrimoToMove == null) return;
+        // returned. A tetrimo already let go is left to the release that is running.
+        if (tetrimoToMove == null || !tetrimoToMove.isBeingDragged) return;
         StartCoroutine(OnMouseButtonUp());
     }
     

@@ -199,12 +199,19 @@ namespace Tests
             Assert.True(Find("OutOfTime").activeSelf);
             Assert.Equal(13, Regex.Matches(Log.ToString(), "Sound: countdown1").Count);
 
-            // The next match of the launch beeps as the first did.
+            // The next match of the launch beeps as the first did, and a piece let go as the time
+            // runs out is placed once, while it slides into its cell.
             Tap("SubmitButton");
             Run(2);
             Tap("PlayButton");
-            Run(94, 0.25f);
+            Run(4);
+            Deal(1, "Single", "Single", "Single");
+            Tetrimo piece = Piece(0);
+            Drag(piece, () => Cell(0, 0).transform.position + new Vector3(0.4f, 0.3f, 0), () => piece.tetrimoPieces[0].transform.position,
+                () => Run((float)MatchTimer.Instance.TimeLeft.TotalSeconds - 0.03f));
             Assert.Equal(BramerexGameManager.GameState.gameover, Manager.gameState);
+            Assert.Equal(10, Score.score);
+            Assert.True(Cell(0, 0).IsFilled());
             Assert.Equal(26, Regex.Matches(Log.ToString(), "Sound: countdown1").Count);
         }
 
