@@ -8,6 +8,7 @@ public class HighscoreText : MonoBehaviour
     private string originalText;
     public float scoreToShow = 0;
     public float incrementDelay;
+    private bool started;
 	
 	void Awake ()
     {
@@ -17,6 +18,7 @@ public class HighscoreText : MonoBehaviour
 	
 	void Start ()
     {
+        started = true;
         StartCoroutine(UpdateText());    
 	}
 
@@ -70,5 +72,8 @@ public class HighscoreText : MonoBehaviour
         {
             scoreToShow = ScoreHandler.instance.highScore;
         }
+        // A deactivation stopped the coroutine and Start runs only once, so a re-enable restarts it.
+        if (started)
+            StartCoroutine(UpdateText());
     }
 }
