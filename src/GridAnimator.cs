@@ -38,8 +38,6 @@ public class GridAnimator : MonoBehaviour
     /// </summary>
     public IEnumerator DOCleanAnimation(GridPiecesSet piecesSet, int scorePerGridPiece)
     {
-        SoundsManager.instance.PlayLineCompleted();
-        
         foreach (GridPiece piece in piecesSet.gridPieces)
         {
             if (piece.IsFilled())
