@@ -107,7 +107,7 @@ namespace Player
             return piece;
         }
 
-        /// <summary>A shape's tetrimo: blocks laid out as TetrimoGenerator2 does and centred. Who
+        /// <summary>A shape's tetrimo: blocks laid out as TetrimoGenerator does and centred. Who
         /// instantiates it calls Initialize, which adds the collider.</summary>
         static GameObject TetrimoPrefab(TetrimoConfiguration config)
         {

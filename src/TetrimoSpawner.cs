@@ -137,7 +137,7 @@ public class TetrimoSpawner : MonoBehaviour {
 			// Uses the Skillz random source, so the piece sequence follows the match's shared
 			// seed.
 			int index = SkillzCrossPlatform.Random.Range(0, tetrimoConfigurations.Length);
-			TetrimoGenerator2 tg = new TetrimoGenerator2();
+			TetrimoGenerator tg = new TetrimoGenerator();
 			tms[i] = tg.GenerateTetrimoByConfiguration(tetrimoConfigurations[index]);
 		}
 		

@@ -222,7 +222,7 @@ public class TutorialManager : MonoBehaviour {
 
 	public void SpawnTutorialTetrimos() {
 		tetrimosToSpawn = new Tetrimo[tetrimoToSpawnConfigurations.Length];
-		TetrimoGenerator2 tg = new TetrimoGenerator2();
+		TetrimoGenerator tg = new TetrimoGenerator();
 		for (int i = 0; i < tetrimoToSpawnConfigurations.Length; i++) {
 			Tetrimo tetrimo = tg.GenerateTetrimoByConfiguration(tetrimoToSpawnConfigurations[i]);
 			tetrimosToSpawn[i] = tetrimo;

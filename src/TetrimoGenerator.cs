@@ -1,13 +1,13 @@
 using UnityEngine;
 
-public class TetrimoGenerator2
+public class TetrimoGenerator
 {
     /// <summary>
     /// The tetrimo piece prefab.
     /// </summary>
     private TetrimoPiece tetrimoPiece;
 
-    public TetrimoGenerator2()
+    public TetrimoGenerator()
     {
         this.tetrimoPiece = Resources.Load<TetrimoPiece>("tetrimo_piece");
     }
