@@ -281,7 +281,7 @@ namespace Player
             // Opens Skillz (no match is on when the front page shows).
             Btn("PlayButton", front, 540, 900, "btn_play").onClick.AddListener(gameOverGui.OnSubmit);
             Button leaderboard = Btn("LeaderboardButton", front, 340, 700, "btn_leaderboard");
-            leaderboard.onClick.AddListener(leaderboard.gameObject.AddComponent<LeadaerboardButton>().OnClick);
+            leaderboard.onClick.AddListener(leaderboard.gameObject.AddComponent<LeaderboardButton>().OnClick);
             Button rate = Btn("RateButton", front, 740, 700, "btn_rate");
             rate.onClick.AddListener(rate.gameObject.AddComponent<RateButton>().OnClick);
             front.gameObject.SetActive(false);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class LeadaerboardButton : MonoBehaviour
+public class LeaderboardButton : MonoBehaviour
 {
 	public void OnClick()
     {
