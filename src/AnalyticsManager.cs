@@ -35,14 +35,14 @@ public class AnalyticsManager : Singleton<AnalyticsManager> {
     public void LogOnGameEnded(int id, float gameTime, int score)
     {
         Debug.Log("Trying to send: On Game Ended");
-        Parameter[] gameStartedParameters =
+        Parameter[] gameEndedParameters =
         {
             new Parameter("ID", id),
             new Parameter("GameTime", gameTime),
             new Parameter("Score", score),
         };
 
-        FirebaseAnalytics.LogEvent("MatchEnd", gameStartedParameters);
+        FirebaseAnalytics.LogEvent("MatchEnd", gameEndedParameters);
         Debug.Log("Successfully sent: On Game Ended !");
     }
 

@@ -285,7 +285,7 @@ public class Grid : MonoBehaviour
         coordinates.ForEach(HighlightGridPiece);
     }
 
-    public void TurnOffHighligthedCounters()
+    public void TurnOffHighlightedCounters()
     {
         foreach (GridCounter gridCounter in gridCounters)
         {

@@ -193,9 +193,9 @@ public class Tetrimo : MonoBehaviour
         var min = targets[0].position;
         var max = targets[0].position;
 
-        for (int _childPieceIterator = 1; _childPieceIterator < targets.Count; _childPieceIterator++)
+        for (int i = 1; i < targets.Count; i++)
         {
-            var t = targets[_childPieceIterator].position;
+            var t = targets[i].position;
 
             //Min values.
             if (t.x < min.x)
@@ -375,8 +375,8 @@ public class Tetrimo : MonoBehaviour
         GridPiece[] gridPieces = Grid.instance.gridPieces.ToArray();
         bool canFit = false;
 
-        var originalScale = this.transform.localScale;
-        var originalPos = this.transform.position;
+        var currentScale = this.transform.localScale;
+        var currentPos = this.transform.position;
 
         foreach (GridPiece gridPiece in gridPieces)
         {
@@ -395,8 +395,8 @@ public class Tetrimo : MonoBehaviour
         // The test placements lit shadows, so they are cleared before returning, fit or not.
         Grid.instance.TurnOffShadowForEachGridPiece();
 
-        this.transform.position = originalPos;
-        this.transform.localScale = originalScale;
+        this.transform.position = currentPos;
+        this.transform.localScale = currentScale;
         return canFit;
     }
 
@@ -487,7 +487,7 @@ public class Tetrimo : MonoBehaviour
 
     public IEnumerator DOOnDragRoutine()
     {
-        int oldSoringOrder = this.SortingOrder;
+        int oldSortingOrder = this.SortingOrder;
         // Raised while dragging so this tetrimo draws over the others. It is restored when the
         // drag ends.
         this.SortingOrder += 1;
@@ -522,7 +522,7 @@ public class Tetrimo : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        this.SortingOrder = oldSoringOrder;
+        this.SortingOrder = oldSortingOrder;
     }
 
 

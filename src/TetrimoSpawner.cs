@@ -129,19 +129,19 @@ public class TetrimoSpawner : MonoBehaviour {
 	// utils
 	//
 	
-	public Tetrimo[] GenerateRandomTetrimos(int lenght) {
+	public Tetrimo[] GenerateRandomTetrimos(int length) {
 		
-		Tetrimo[] tms =  new Tetrimo[lenght];
+		Tetrimo[] tetrimos =  new Tetrimo[length];
 		
-		for (int i = 0; i < tms.Length; i++) {
+		for (int i = 0; i < tetrimos.Length; i++) {
 			// Uses the Skillz random source, so the piece sequence follows the match's shared
 			// seed.
 			int index = SkillzCrossPlatform.Random.Range(0, tetrimoConfigurations.Length);
 			TetrimoGenerator tg = new TetrimoGenerator();
-			tms[i] = tg.GenerateTetrimoByConfiguration(tetrimoConfigurations[index]);
+			tetrimos[i] = tg.GenerateTetrimoByConfiguration(tetrimoConfigurations[index]);
 		}
 		
-		return tms;
+		return tetrimos;
 	}
 	
 	public bool HasToSpawnNewTetrimos() {

@@ -14,7 +14,7 @@ public class TetrimoDragStep {
 
 	public List<Vector2Int> gridsToHighlight = new List<Vector2Int>();
 	
-	public void Initalize() {
+	public void Initialize() {
 		hasBeenCorrectlyDragged = false;
 	}
 
@@ -117,7 +117,7 @@ public class TutorialManager : MonoBehaviour {
 		startTime = Time.time;
 		// STEP 2
 		tutorialHand.MoveFromTo(handMovements[1].start, handMovements[1].end);
-		Grid.instance.TurnOffHighligthedCounters();
+		Grid.instance.TurnOffHighlightedCounters();
 		Grid.instance.TurnOffHighlightedGridPieces();
 		ShowTutorialMessage(2);
 		ShowTetrimoDragStep(1);
@@ -147,14 +147,14 @@ public class TutorialManager : MonoBehaviour {
 
 		yield return WaitForCurrentTutorialMessageClick();
 		Grid.instance.TurnOffHighlightedGridPieces();
-		Grid.instance.TurnOffHighligthedCounters();
+		Grid.instance.TurnOffHighlightedCounters();
 		yield return StartCoroutine(Grid.instance.ClearAllCompletedRowsAndColumns());
 		AnalyticsManager.instance.LogOnTutorialStepCompleted(4, Time.time - startTime);
 
 		startTime = Time.time;
 		// STEP 5
 		tutorialHand.MoveFromTo(handMovements[2].start, (Vector2)TrashManager.instance.TrashPosition - handMovements[2].end);
-		Grid.instance.TurnOffHighligthedCounters();
+		Grid.instance.TurnOffHighlightedCounters();
 		Grid.instance.TurnOffHighlightedGridPieces();
 		HideTutorialMessages();
 		ShowTetrimoDragStep(2);
@@ -172,7 +172,7 @@ public class TutorialManager : MonoBehaviour {
 		ShowTutorialMessage(5, 0.1f);
 		yield return WaitForCurrentTutorialMessageClick();
 		AnalyticsManager.instance.LogOnTutorialStepCompleted(6, Time.time - startTime);
-		Grid.instance.TurnOffHighligthedCounters();
+		Grid.instance.TurnOffHighlightedCounters();
 		BramerexGameManager.instance.canPointerDown = true;
 				
 		EndTutorial();
@@ -195,7 +195,7 @@ public class TutorialManager : MonoBehaviour {
 
 	public void ShowTetrimoDragStep(int index) {
 		currentTetrimoDragStep = tetrimoDragSteps[index];
-		currentTetrimoDragStep.Initalize();
+		currentTetrimoDragStep.Initialize();
 		Grid.instance.HighlightGridPieces(currentTetrimoDragStep.gridsToHighlight);
 	}
 
