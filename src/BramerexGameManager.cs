@@ -80,7 +80,7 @@ public class BramerexGameManager : MonoBehaviour, SkillzMatchDelegate
         _elapsedMatchTime = Time.time - _elapsedMatchTime;        
 
         if (_currentMatch != null) 
-            ZenleRix.Singleton<AnalyticsManager>.instance.LogOnGameEnded(_currentMatch.ID ?? 0, _elapsedMatchTime, ScoreHandler.instance.score);
+            AnalyticsManager.instance.LogOnGameEnded(_currentMatch.ID ?? 0, _elapsedMatchTime, ScoreHandler.instance.score);
 
         // Cleared so later rounds log nothing until Skillz begins another match.
         _currentMatch = null;
@@ -107,7 +107,7 @@ public class BramerexGameManager : MonoBehaviour, SkillzMatchDelegate
         _elapsedMatchTime = Time.time;
 
         if (_currentMatch != null)
-            ZenleRix.Singleton<AnalyticsManager>.instance.LogOnGameStarted(_currentMatch.ID ?? 0,
+            AnalyticsManager.instance.LogOnGameStarted(_currentMatch.ID ?? 0,
                 _currentMatch.IsCash == true ? 1 : 0, _currentMatch.EntryCash ?? 0, _currentMatch.EntryPoints ?? 0);
     }
     public void ResetGame(bool resetScore = true)

@@ -149,7 +149,7 @@ public class Grid : MonoBehaviour
 
         // Reads the game manager's parameter table by key, so the "points_per_block",
         // "clear_line_bonus", "combo_bonus" and "streak_bonus" entries must exist.
-        ZenleRix.Singleton<StatisticsManager>.instance.ClearedLines += rowsAndColumnsToClean.Count;
+        StatisticsManager.instance.ClearedLines += rowsAndColumnsToClean.Count;
 
         TurnOffShadowForEachGridPiece();
 
@@ -166,7 +166,7 @@ public class Grid : MonoBehaviour
                 if (piece.IsFilled())
                 {
                     pointsToAdd += BramerexGameManager.instance.parameters["points_per_block"];
-                    ZenleRix.Singleton<StatisticsManager>.instance.AddClearedBlock(piece.FaceValue());
+                    StatisticsManager.instance.AddClearedBlock(piece.FaceValue());
                 }
             }
             //Clone the row/column set as we need it for the particle effect script
@@ -183,15 +183,15 @@ public class Grid : MonoBehaviour
         //Combo
         if (rowsAndColumnsToClean.Count > 1)
         {
-            ZenleRix.Singleton<StatisticsManager>.instance.Combos++;
-            ZenleRix.Singleton<ComboTextSpawner>.instance.ShowComboText();
+            StatisticsManager.instance.Combos++;
+            ComboTextSpawner.instance.ShowComboText();
             pointsToAdd += BramerexGameManager.instance.parameters["combo_bonus"];
         }
         
         //Streak
         if (BramerexGameManager.instance.WasLastTurnClearLine)
         {
-            ZenleRix.Singleton<StatisticsManager>.instance.Streaks++;
+            StatisticsManager.instance.Streaks++;
             int streakBonus = BramerexGameManager.instance.parameters["streak_bonus"];
             pointsToAdd += streakBonus;
         }
