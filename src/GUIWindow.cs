@@ -82,7 +82,6 @@ public class GUIWindow : MonoBehaviour {
     public IEnumerator DORotateRectTransform(RectTransform rectToRotate, Vector3 start, Vector3 end, float duration)
     {
         float t = 0;
-        var originalEuler = rectToRotate.eulerAngles;
         var eulerBeforeLerp = new Vector3(0, 0, 90);
         rectToRotate.eulerAngles = eulerBeforeLerp;
         while (t < 1f)

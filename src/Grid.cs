@@ -66,7 +66,6 @@ public class Grid : MonoBehaviour
 
     void GenerateRow(int rowsIndex)
     {
-        GridPiece previousPiece = null;
         for (int columnIndex = 0; columnIndex < columnsCount; columnIndex++)
         {
             var newPiece = Instantiate(gridPiece.gameObject).GetComponent<GridPiece>();
@@ -90,8 +89,6 @@ public class Grid : MonoBehaviour
             // Pieces are added in row-major order, so index = row * columnsCount + column.
             // HighlightGridPiece and Serialize both depend on this order.
             gridPieces.Add(newPiece);
-
-            previousPiece = newPiece.GetComponent<GridPiece>();
         }
     }
 
@@ -192,8 +189,7 @@ public class Grid : MonoBehaviour
         if (BramerexGameManager.instance.WasLastTurnClearLine)
         {
             StatisticsManager.instance.Streaks++;
-            int streakBonus = BramerexGameManager.instance.parameters["streak_bonus"];
-            pointsToAdd += streakBonus;
+            pointsToAdd += BramerexGameManager.instance.parameters["streak_bonus"];
         }
         
         ScoreHandler.instance.IncreaseScore(pointsToAdd);

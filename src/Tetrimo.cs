@@ -214,22 +214,15 @@ public class Tetrimo : MonoBehaviour
                 max.z = t.z;
         }
 
-        Vector3[] minMaxVectors = new Vector3[]
-        { min, max };
-
-        return minMaxVectors;
+        return new Vector3[] { min, max };
     }
 
     private Vector3 FindCentroid(List<Transform> targets)
     {
-        Vector3 c;
-
         Vector3[] minMaxPoints = this.GetMinAndMaxPoints(targets);
         Vector3 minPoint = minMaxPoints[0];
         Vector3 maxPoint = minMaxPoints[1];
-        c = minPoint + (0.5f * (maxPoint - minPoint));
-
-        return c;
+        return minPoint + (0.5f * (maxPoint - minPoint));
     }
 
     public void FollowInput()
@@ -384,8 +377,7 @@ public class Tetrimo : MonoBehaviour
             this.transform.position = gridPiece.transform.position;
             this.transform.position += new Vector3(this.transform.position.x - this.tetrimoPieces[0].transform.position.x, this.transform.position.y - this.tetrimoPieces[0].transform.position.y, this.transform.position.z);
 
-            bool x = this.CanBeReleasedOverGrid();
-            if (x)
+            if (this.CanBeReleasedOverGrid())
             {
                 canFit = true;
                 break;
@@ -420,9 +412,7 @@ public class Tetrimo : MonoBehaviour
         if (!isMoving)
         {
             isMoving = true;
-            float timeToReachValues = timeToReachOriginalPos;
             float t = 0.0f;
-            float timePassed = 0.0f;
 
             Vector3 startPos = transform.position;
             var startScale = this.transform.localScale;
@@ -444,8 +434,7 @@ public class Tetrimo : MonoBehaviour
                 this.transform.localScale = Vector3.Lerp(startScale, targetScale, t);
                 this.transform.position = Vector3.Lerp(startPos, assignedSpawnPoint.transform.position, t);
 
-                t += Time.deltaTime / timeToReachValues;
-                timePassed += Time.deltaTime;
+                t += Time.deltaTime / timeToReachOriginalPos;
 
                 if (t >= 1)
                 {
@@ -494,7 +483,6 @@ public class Tetrimo : MonoBehaviour
 
         float timeToReachValues = 0.1f;
         float t = 0.0f;
-        float timePassed = 0.0f;
 
         Vector3 startPos = transform.position;
         var startScale = this.transform.localScale;
@@ -507,7 +495,6 @@ public class Tetrimo : MonoBehaviour
             this.transform.position = Vector3.Lerp(startPos, GetFollowMousePos(), t);
 
             t += Time.deltaTime / timeToReachValues;
-            timePassed += Time.deltaTime;
 
             if (t >= 1)
             {

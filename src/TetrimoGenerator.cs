@@ -52,7 +52,6 @@ public class TetrimoGenerator
     {
         GameObject gameObject = new GameObject();
         gameObject.name = "New Generated Tetrimo (RENAME)";
-        Tetrimo tetrimo = gameObject.AddComponent<Tetrimo>();
-        return tetrimo;
+        return gameObject.AddComponent<Tetrimo>();
     }
 }

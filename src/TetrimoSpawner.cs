@@ -75,14 +75,9 @@ public class TetrimoSpawner : MonoBehaviour {
 		
 		foreach (TetrimoSpawnPoint spawnPoint in tetrimoSpawnPoints) {
 			
-			Tetrimo tetrimo = null;
-			
 			// Indexed in step with the spawn points; a null entry leaves that point and its slot
 			// untouched.
-			if (tetrimoToSpawn[i] != null) {
-				tetrimo = tetrimoToSpawn[i];
-				tetrimo.name = tetrimoToSpawn[i].name;
-			}
+			Tetrimo tetrimo = tetrimoToSpawn[i];
 								
 			if (tetrimo != null) {		
 				tetrimo.assignedSpawnPoint = spawnPoint;

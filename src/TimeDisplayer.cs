@@ -58,8 +58,8 @@ public class TimeDisplayer : MonoBehaviour {
 		// Beeps through the last 10 seconds and once near each third of the match; for 90 s that
 		// is about 59 s and 29 s left.
 		bool shouldCountSeconds = timeLeftInSeconds <= 10
-			|| Math.Abs(timeLeftInSeconds - (float)MatchDurationInSeconds * 2f / 3f + 1f) < 0.2f
-			|| Math.Abs(timeLeftInSeconds - (float)MatchDurationInSeconds * 1f / 3f + 1f) < 0.2f;
+			|| Math.Abs(timeLeftInSeconds - MatchDurationInSeconds * 2f / 3f + 1f) < 0.2f
+			|| Math.Abs(timeLeftInSeconds - MatchDurationInSeconds * 1f / 3f + 1f) < 0.2f;
 		if (shouldCountSeconds) {
 			SoundsManager.instance.PlayCountdown1();
 			_countedSeconds.Add(timeLeftInSeconds);

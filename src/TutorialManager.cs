@@ -153,7 +153,7 @@ public class TutorialManager : MonoBehaviour {
 
 		startTime = Time.time;
 		// STEP 5
-		tutorialHand.MoveFromTo(handMovements[2].start, (Vector2)TrashManager.instance.TrashPosition - handMovements[2].end);
+		tutorialHand.MoveFromTo(handMovements[2].start, TrashManager.instance.TrashPosition - handMovements[2].end);
 		Grid.instance.TurnOffHighlightedCounters();
 		Grid.instance.TurnOffHighlightedGridPieces();
 		HideTutorialMessages();
@@ -224,8 +224,7 @@ public class TutorialManager : MonoBehaviour {
 		tetrimosToSpawn = new Tetrimo[tetrimoToSpawnConfigurations.Length];
 		TetrimoGenerator tg = new TetrimoGenerator();
 		for (int i = 0; i < tetrimoToSpawnConfigurations.Length; i++) {
-			Tetrimo tetrimo = tg.GenerateTetrimoByConfiguration(tetrimoToSpawnConfigurations[i]);
-			tetrimosToSpawn[i] = tetrimo;
+			tetrimosToSpawn[i] = tg.GenerateTetrimoByConfiguration(tetrimoToSpawnConfigurations[i]);
 		}
 		TetrimoSpawner.instance.SpawnNewTetrimos(tetrimosToSpawn, false);
 	}
