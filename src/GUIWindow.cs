@@ -38,7 +38,7 @@ public class GUIWindow : MonoBehaviour {
     public IEnumerator Show()
     {
         gameObject.SetActive(true);
-        StartCoroutine(DOScaleRectTransform(window, new Vector3(0f,0f,0f), originalScale, showAnimationDuration));
+        StartCoroutine(DOScaleRectTransform(window, Vector3.zero, originalScale, showAnimationDuration));
         StartCoroutine(DOFadeCanvasRenderer(backgroundOverlay, 0f, originalAlpha, showAnimationDuration));
         yield return null;
     }
@@ -49,7 +49,7 @@ public class GUIWindow : MonoBehaviour {
     /// </summary>
     public IEnumerator Hide()
     {
-        StartCoroutine(DOScaleRectTransform(window, window.localScale, new Vector3(0f, 0f, 0f), showAnimationDuration));
+        StartCoroutine(DOScaleRectTransform(window, window.localScale, Vector3.zero, showAnimationDuration));
         yield return StartCoroutine(DOFadeCanvasRenderer(backgroundOverlay, backgroundOverlay.GetAlpha(), 0f, showAnimationDuration));
         gameObject.SetActive(false);
         yield return null;

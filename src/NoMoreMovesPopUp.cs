@@ -40,7 +40,7 @@ public class NoMoreMovesPopUp : MonoBehaviour
 	public IEnumerator DOAnimateNoMoreMovesTextRect()
 	{
 		Vector3 startPosition = new Vector3(250, 0, 0);
-		Vector3 centerPoint = new Vector3(0, 0, 0);
+		Vector3 centerPoint = Vector3.zero;
 		Vector3 endPosition = -startPosition;
         
         noMoreMovesTextRect.anchoredPosition = startPosition;
