@@ -115,6 +115,9 @@ namespace Tests
                 var local = new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Local);
                 saved = local;
                 Assert.Equal(local.ToUniversalTime(), saved.DateTime);
+                // Its own "u" text is read there as the moment it names.
+                Assert.True(UnityDateTime.TryParse("2024-05-06 07:08:09Z", out parsed));
+                Assert.Equal(when, parsed.DateTime);
             }
             finally
             {

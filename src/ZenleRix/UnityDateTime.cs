@@ -59,7 +59,7 @@ namespace ZenleRix
         public static bool TryParse(string str, out UnityDateTime unityDateTime)
         {
             DateTime dateTime;
-            if (DateTime.TryParseExact(str, "u", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out dateTime))
+            if (DateTime.TryParseExact(str, "u", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out dateTime))
             {
                 unityDateTime = dateTime;
                 return true;
